@@ -14,6 +14,7 @@ cp $key/values.xml $MONO_REGISTRY_PATH/once
 run
 check "quoted path is unchanged" 'cmp -s $key/values.xml $MONO_REGISTRY_PATH/once'
 rm -r $MONO_REGISTRY_PATH/LocalMachine
+# A first failing run makes sure the log exists, so a log that is overwritten would not grow.
 run
 before=$(stat -c %s /CaltaLin.log)
 run
