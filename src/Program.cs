@@ -15,8 +15,11 @@ namespace CaltaLin
                 // Skipping a value that already starts with a quote keeps a second run from
                 // wrapping the path twice; the string is not trimmed first, so leading spaces
                 // still get quoted.
+                int pathEnd = oldValue.IndexOf(".exe ", StringComparison.OrdinalIgnoreCase) + 4;
+                if (pathEnd < 4)
+                    pathEnd = oldValue.Length;
                 if (!oldValue.StartsWith("\""))
-                    rk.SetValue("ImagePath", "\"" + oldValue + "\"");
+                    rk.SetValue("ImagePath", "\"" + oldValue.Substring(0, pathEnd) + "\"" + oldValue.Substring(pathEnd));
                 rk.Close();
             }
             catch (Exception e)

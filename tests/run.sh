@@ -13,6 +13,9 @@ check "unquoted path is quoted" 'grep -qF ">&quot;C:\Program Files\Zalbe Lix\svc
 cp $key/values.xml $MONO_REGISTRY_PATH/once
 run
 check "quoted path is unchanged" 'cmp -s $key/values.xml $MONO_REGISTRY_PATH/once'
+echo '<values><value name="ImagePath" type="string">C:\Program Files\Zalbe Lix\svc.exe -k run</value></values>' > $key/values.xml
+run
+check "arguments stay outside the quotes" 'grep -qF ">&quot;C:\Program Files\Zalbe Lix\svc.exe&quot; -k run<" $key/values.xml'
 rm -r $MONO_REGISTRY_PATH/LocalMachine
 # A first failing run makes sure the log exists, so a log that is overwritten would not grow.
 run
