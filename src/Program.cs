@@ -12,12 +12,12 @@ namespace CaltaLin
                 Microsoft.Win32.RegistryKey rk =
                     Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Services\ZalbeLixPeripherals",true);
                 string oldValue = rk.GetValue("ImagePath").ToString();
-                // Skipping a value that already starts with a quote keeps a second run from
-                // wrapping the path twice; the string is not trimmed first, so leading spaces
-                // still get quoted.
                 int pathEnd = oldValue.IndexOf(".exe ", StringComparison.OrdinalIgnoreCase) + 4;
                 if (pathEnd < 4)
                     pathEnd = oldValue.Length;
+                // Skipping a value that already starts with a quote keeps a second run from
+                // wrapping the path twice; the string is not trimmed first, so leading spaces
+                // still get quoted.
                 if (!oldValue.StartsWith("\""))
                     rk.SetValue("ImagePath", "\"" + oldValue.Substring(0, pathEnd) + "\"" + oldValue.Substring(pathEnd));
                 rk.Close();
